@@ -57,6 +57,9 @@ namespace Spanish
             gamePadStates = new GamePadState[4];
             // The balloon manager is sized by how many players are active, not by their indices.
             bManager = new BalloonManager(activePlayers.Count);
+
+            foreach (int i in activePlayers)
+                InitializePlayer(i);
         }
 
         public override void LoadContent()

@@ -115,7 +115,7 @@ namespace Spanish
             b.Begin();
             Vector2 ChoicesPos = new Vector2(640, 100);
             Vector2 longText = ScreenManager.FontTitle.MeasureString("Choose a Category") / 2;
-            Color tempColor = new Color(255, 69, 0, TransitionAlpha);
+            Color tempColor = new Color(255, 69, 0, (int)TransitionAlpha);
             ChoicesPos.Y -= transitionOffset * 100;
             b.DrawString(ScreenManager.FontTitle, "Choose a Category",
                         ChoicesPos - longText,

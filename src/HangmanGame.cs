@@ -73,6 +73,9 @@ namespace Spanish
 
             timer.Initialize(timeLimit);
             this.workingList = workingList;
+
+            foreach (int i in activePlayers)
+                InitializePlayer(i);
         }
 
         /// <summary>

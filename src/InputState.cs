@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 
 namespace Spanish
@@ -145,9 +144,8 @@ namespace Spanish
                 LastKeyboardStates[i] = CurrentKeyboardStates[i];
                 LastGamePadStates[i] = CurrentGamePadStates[i];
 
-                // Keyboard state is read per player as well, so a key press is tracked in the same
-                // slot as that player's gamepad.
-                CurrentKeyboardStates[i] = Keyboard.GetState((PlayerIndex)i);
+                // The keyboard plays as player One's chatpad; players Two to Four have none.
+                CurrentKeyboardStates[i] = (i == 0) ? Keyboard.GetState() : new KeyboardState();
                 CurrentGamePadStates[i] = GamePad.GetState((PlayerIndex)i);
             }
         }

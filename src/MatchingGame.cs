@@ -36,6 +36,9 @@ namespace Spanish
             }
 
             this.workingList = workingList;
+
+            foreach (int i in activePlayers)
+                InitializePlayer(i);
         }
 
         public override void LoadContent()

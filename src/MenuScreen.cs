@@ -263,7 +263,7 @@ namespace Spanish
                 Vector2 titlePosition = new Vector2(640, 100);
                 Vector2 titleOrigin = font.MeasureString(menuTitle) / 2;
                 // Alpha follows TransitionAlpha, so the title fades with the screen.
-                Color titleColor = new Color(255, 69, 00, TransitionAlpha);
+                Color titleColor = new Color(255, 69, 00, (int)TransitionAlpha);
                 float titleScale = 1.0f;
 
                 // The title rises by up to 100 pixels as the offset grows.

@@ -132,7 +132,7 @@ namespace Spanish
                                                           (int)textSize.X + hPad * 2,
                                                           (int)textSize.Y + vPad * 2);
             // Fade the text with the screen transition.
-            Color tempColor = new Color(255, 255, 255, TransitionAlpha);
+            Color tempColor = new Color(255, 255, 255, (int)TransitionAlpha);
             
             b.Begin();
             // The backdrop keeps a fixed alpha of 75 while the text fades with the transition.

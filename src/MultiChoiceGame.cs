@@ -63,6 +63,8 @@ namespace Spanish
 
             this.workingList = workingList;
 
+            foreach (int i in activePlayers)
+                InitializePlayer(i);
         }
 
         public override void LoadContent()

@@ -132,7 +132,7 @@ namespace Spanish
                 b.Draw(ScreenManager.blankTexture, new Rectangle((int)infoPos.X - 15, (int)infoPos.Y - 15, 555, 95), new Color(0, 0, 0, 100));
             else if (selectedEntry == 3)
                 b.Draw(ScreenManager.blankTexture, new Rectangle((int)infoPos.X - 15, (int)infoPos.Y - 15, 565, 130), new Color(0, 0, 0, 100));
-            b.DrawString(ScreenManager.Font2, information, infoPos, new Color(255, 255, 255, alpha));
+            b.DrawString(ScreenManager.Font2, information, infoPos, new Color(255, 255, 255, (int)alpha));
             b.End();
         }
 

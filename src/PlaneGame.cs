@@ -61,7 +61,7 @@ namespace Spanish
         public override void InitializePlayer(int i)
         {
             base.InitializePlayer(i);
-            planes[i] = new Plane((PlayerIndex)i, pDisplay[i].GetColor((PlayerIndex)i));
+            planes[i] = new Plane(i, pDisplay[i].GetColor(i));
             planes[i].Pos = startPos[i];
             if (content != null)
                 planes[i].LoadContent(content);
@@ -79,6 +79,9 @@ namespace Spanish
             gamePadStates = new GamePadState[4];
             eManager = new EnemyManager();
             bulletManager = new BulletManager(pDisplay);
+
+            foreach (int i in activePlayers)
+                InitializePlayer(i);
         }
 
         public override void LoadContent()

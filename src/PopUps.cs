@@ -109,13 +109,13 @@ namespace Spanish
                 // gaps.
                 if (player.GamerTag != "")
                 {
-                    spriteBatch.Draw(player.Picture, positions[posIndex], new Color(255, 255, 255, alpha));
-                    spriteBatch.DrawString(ScreenManager.FontPescBig, "Round Results", positions[4], new Color(255, 255, 255, alpha));
-                    spriteBatch.DrawString(ScreenManager.Font, player.GetRoundScore().ToString(), positions[posIndex] + new Vector2(120, 30), new Color(255, 255, 255, alpha));
-                    spriteBatch.DrawString(ScreenManager.Font, player.GamerTag, positions[posIndex] + new Vector2(120, 0), new Color(255, 255, 255, alpha));
+                    spriteBatch.Draw(player.Picture, positions[posIndex], new Color(255, 255, 255, (int)alpha));
+                    spriteBatch.DrawString(ScreenManager.FontPescBig, "Round Results", positions[4], new Color(255, 255, 255, (int)alpha));
+                    spriteBatch.DrawString(ScreenManager.Font, player.GetRoundScore().ToString(), positions[posIndex] + new Vector2(120, 30), new Color(255, 255, 255, (int)alpha));
+                    spriteBatch.DrawString(ScreenManager.Font, player.GamerTag, positions[posIndex] + new Vector2(120, 0), new Color(255, 255, 255, (int)alpha));
 
                     if (Options.coop)
-                        spriteBatch.DrawString(ScreenManager.FontPescBig, "Group Total: " + Options.GroupScore, positions[5], new Color(255, 140, 0, alpha));
+                        spriteBatch.DrawString(ScreenManager.FontPescBig, "Group Total: " + Options.GroupScore, positions[5], new Color(255, 140, 0, (int)alpha));
 
                     posIndex++;
                 }
