@@ -289,11 +289,11 @@ namespace Spanish
         private void changeMinigame(int i)
         {
             Game1.soundBank.PlayCue("click4");
-            // Clamps rather than wraps between Balloon and All. This assumes those are the lowest
-            // and highest GameType values and that the values in between are contiguous.
+            // Clamps rather than wraps between All and Balloon, the lowest and highest GameType
+            // values; the values in between are contiguous.
             gameType = (GameType)((int)gameType + i);
-            if ((int)gameType > (int)GameType.All) gameType = GameType.All;
-            if ((int)gameType < (int)GameType.Balloon) gameType = GameType.Balloon;
+            if ((int)gameType > (int)GameType.Balloon) gameType = GameType.Balloon;
+            if ((int)gameType < (int)GameType.All) gameType = GameType.All;
         }
 
         /// <summary>

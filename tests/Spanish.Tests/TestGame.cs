@@ -62,6 +62,10 @@ namespace Spanish.Tests
             foreach (GameScreen screen in manager.GetScreens())
                 manager.RemoveScreen(screen);
 
+            string saves = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "SavedGames");
+            if (Directory.Exists(saves))
+                Directory.Delete(saves, true);
+
             Guide.IsVisible = false;
             Guide.SimulateTrialMode = true;
             Options.coop = false;
@@ -97,6 +101,9 @@ namespace Spanish.Tests
         /// </summary>
         protected void Step(InputState input = null)
         {
+            if (Guide.IsVisible)
+                return;
+
             List<GameScreen> toUpdate = manager.GetScreens().ToList();
             bool otherScreenHasFocus = false;
             bool covered = false;
@@ -165,8 +172,8 @@ namespace Spanish.Tests
 
         protected void PadOnGuide(PlayerIndex pad, Buttons button)
         {
+            guide.ReadInput(new KeyboardState(), new GamePadState[4]);
             GamePadState[] pads = new GamePadState[4];
-            guide.ReadInput(new KeyboardState(), pads);
             pads[(int)pad] = new GamePadState(new GamePadThumbSticks(), new GamePadTriggers(), new GamePadButtons(button), new GamePadDPad());
             guide.ReadInput(new KeyboardState(), pads);
         }
@@ -175,6 +182,86 @@ namespace Spanish.Tests
         {
             Guide.ShowSignIn(4, false);
             PadOnGuide(pad, Buttons.X);
+        }
+
+        /// <summary>
+        /// A GameEngine as the main menu starts it, with the given players joined through the
+        /// category screen's sign-in guide.
+        /// </summary>
+        protected GameEngine StartEngine(params PlayerIndex[] players)
+        {
+            GameEngine engine = new GameEngine();
+            Add(engine);
+            Steps(3);
+            foreach (PlayerIndex player in players)
+                SignIn(player);
+            return engine;
+        }
+
+        /// <summary>
+        /// Sets the category screen's rows (minigame, then subcategory steps) and presses A on
+        /// Start Game.
+        /// </summary>
+        protected void ChooseAndStart(GameType type = GameType.All, int subCatSteps = 0)
+        {
+            ChooseCategory categories = WaitFor<ChooseCategory>();
+            ChooseCategoryMenu menu = ((ChooseCategoryMenu[])Field(categories, "menu"))[0];
+            menu.ChangeMenuSelection(-1);
+            for (int i = 0; i < (int)type; i++)
+                menu.ChangeMenuValue(1);
+            menu.ChangeMenuSelection(-1);
+            for (int i = 0; i < subCatSteps; i++)
+                menu.ChangeMenuValue(1);
+            menu.ChangeMenuSelection(-2);
+            Steps(5);
+            Step(Press(Keys.A));
+            // A later category screen still counts player One as not joined, so A opens the
+            // sign-in guide as well; Escape closes it.
+            if (Guide.IsVisible)
+            {
+                guide.ReadInput(new KeyboardState(), new GamePadState[4]);
+                guide.ReadInput(new KeyboardState(Keys.Escape), new GamePadState[4]);
+            }
+            Step();
+        }
+
+        /// <summary>
+        /// Accepts the instructions if they show, then steps until the minigame has set itself up.
+        /// </summary>
+        protected T Play<T>() where T : WordGames
+        {
+            for (int i = 0; i < 50 && Top<T>() == null; i++)
+                Step(Top<Instructions>() != null && Top<Instructions>().ScreenState == ScreenState.Active ? Press(Keys.Enter) : null);
+            T minigame = WaitFor<T>();
+            Steps(12);
+            return minigame;
+        }
+
+        /// <summary>
+        /// Practice of one minigame in the full version, on The Basics / Colors.
+        /// </summary>
+        protected T Practice<T>(GameType type, params PlayerIndex[] players) where T : WordGames
+        {
+            StartEngine(players);
+            Guide.SimulateTrialMode = false;
+            ChooseAndStart(type);
+            return Play<T>();
+        }
+
+        /// <summary>
+        /// Steps until the results screen of type T has come and gone.
+        /// </summary>
+        protected void SeeResults<T>(int maxSteps = 2000) where T : GameScreen
+        {
+            WaitFor<T>(maxSteps);
+            for (int i = 0; i < maxSteps && Top<T>() != null; i++)
+                Step(Top<T>() is MatchResults ? Press(Keys.Enter) : null);
+            Assert.Null(Top<T>());
+        }
+
+        protected static int RoundScore(WordGames minigame, int seat)
+        {
+            return ((PlayerDisplay[])Field(minigame, "pDisplay"))[seat].GetRoundScore();
         }
 
         protected static object Field(object target, string name)
