@@ -128,7 +128,12 @@ namespace Spanish.Tests
                         covered = true;
                 }
             }
+
+            if (++stepCount % 25 == 0)
+                manager.Draw(frame);
         }
+
+        int stepCount;
 
         protected void Steps(int count)
         {
