@@ -242,8 +242,9 @@ namespace Spanish
             }
 
             // The cursor is the blank texture drawn four times larger in the current player's
-            // colour.
-            spriteBatch.Draw(cursor, cursorPos, new Rectangle(0, 0, cursor.Width, cursor.Height), pDisplay[activePlayers[apIndex]].GetColor(activePlayers[apIndex]), 0f, Vector2.Zero, 4f, SpriteEffects.None, 0f);
+            // colour. Once the last player has dropped out there is no current player to show.
+            if (activePlayers.Count > 0)
+                spriteBatch.Draw(cursor, cursorPos, new Rectangle(0, 0, cursor.Width, cursor.Height), pDisplay[activePlayers[apIndex]].GetColor(activePlayers[apIndex]), 0f, Vector2.Zero, 4f, SpriteEffects.None, 0f);
 
             foreach (int i2 in activePlayers)
             {
