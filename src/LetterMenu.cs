@@ -25,7 +25,7 @@ namespace Spanish
         int selected = 0;
         float pulsate = 0f;
 
-        Vector2 pos = new Vector2(400, 340);
+        Vector2 pos = new Vector2(400, 380);
         Vector2 spacing = new Vector2(45, 50);
 
         #endregion

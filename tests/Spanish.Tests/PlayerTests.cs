@@ -89,6 +89,7 @@ namespace Spanish.Tests
             Assert.False(File.Exists(SaveFile("Player2")));
 
             SignOut(PlayerIndex.One);
+            manager.Draw(frame);
             WaitFor<MainMenuScreen>();
             Assert.Equal(new[] { typeof(BackgroundScreen), typeof(MainMenuScreen) }, manager.GetScreens().Select(s => s.GetType()));
         }
