@@ -1,21 +1,15 @@
-using System;
 using System.Collections.Generic;
 
 namespace Spanish
 {
     /// <summary>
-    /// Round results after the plane game, shown for five seconds.
+    /// Round results after the plane game: the same five-second results as the balloon game.
     /// </summary>
-    class PlaneResults : ResultsScreen
+    class PlaneResults : BalloonResults
     {
         public PlaneResults(PlayerDisplay[] pDisplay, List<int> activePlayers)
+            : base(pDisplay, activePlayers)
         {
-            IsPopup = true;
-            timer.Initialize(5);
-            timer.Start();
-            TransitionOnTime = TimeSpan.FromSeconds(1);
-            this.activePlayers = activePlayers;
-            this.pDisplay = pDisplay;
         }
     }
 }
