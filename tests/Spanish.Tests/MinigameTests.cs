@@ -57,6 +57,20 @@ namespace Spanish.Tests
         }
 
         [Fact]
+        public void WordMatchInVersusPassesTheTurnWhenTheTurnTimerRunsOut()
+        {
+            MatchingGame matching = Practice<MatchingGame>(GameType.Matching, PlayerIndex.One, PlayerIndex.Two);
+            Timer timer = (Timer)Field(matching, "timer");
+            int turn = (int)Field(matching, "apIndex");
+            Assert.True((bool)Field(matching, "isTimed"));
+
+            timer.timeElapsed = 15;
+            Step();
+            Assert.Equal(1 - turn, Field(matching, "apIndex"));
+            Assert.Equal(15, timer.TimeRemaining);
+        }
+
+        [Fact]
         public void MultipleChoiceScoresEachOfFourQuestions()
         {
             MultiChoiceGame multi = Practice<MultiChoiceGame>(GameType.MultiChoice, PlayerIndex.One);
