@@ -49,10 +49,7 @@ namespace Spanish
                 ScreenManager.RemoveScreen(this);
 
                 foreach (GameScreen screen in screensToLoad)
-                {
-                    if (screen != null)
-                        ScreenManager.AddScreen(screen);
-                }
+                    ScreenManager.AddScreen(screen);
 
                 ScreenManager.Game.ResetElapsedTime();
             }

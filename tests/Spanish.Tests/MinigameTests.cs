@@ -135,13 +135,14 @@ namespace Spanish.Tests
             Assert.NotNull(Top<ChooseCategory>());
         }
 
+        static readonly WordEntry word = new WordEntry("rojo", "red", "The Basics", "Colors");
+
         [Fact]
         public void PlanesScoreShotsAndFinishing()
         {
             PlaneGame planes = Practice<PlaneGame>(GameType.Plane, PlayerIndex.One);
             Plane plane = ((Plane[])Field(planes, "planes"))[0];
             List<Enemy> enemies = ((EnemyManager)Field(planes, "eManager")).enemyList;
-            WordEntry word = new WordEntry("rojo", "red", "The Basics", "Colors");
 
             Enemy target = new Enemy(word, true, plane.Pos + new Vector2(450, 55));
             enemies.Add(target);
@@ -170,7 +171,6 @@ namespace Spanish.Tests
             PlaneGame planes = Practice<PlaneGame>(GameType.Plane, PlayerIndex.One);
             Plane plane = ((Plane[])Field(planes, "planes"))[0];
             List<Enemy> enemies = ((EnemyManager)Field(planes, "eManager")).enemyList;
-            WordEntry word = new WordEntry("rojo", "red", "The Basics", "Colors");
 
             enemies.Add(new Enemy(word, false, plane.Pos + new Vector2(100, 40)));
             Step();
@@ -219,7 +219,7 @@ namespace Spanish.Tests
             Crosshair crosshair = ((Crosshair[])Field(balloons, "playerCrosshair"))[0];
             Vector2 aim = crosshair.Pos + new Vector2(crosshair.texture.Width / 2, crosshair.texture.Height / 2);
 
-            Balloon target = new Balloon(new WordEntry("rojo", "red", "The Basics", "Colors"), true, aim - new Vector2(50, 50));
+            Balloon target = new Balloon(word, true, aim - new Vector2(50, 50));
             target.LoadContent(game.Content);
             list.Add(target);
             Step(Press(Keys.A));
