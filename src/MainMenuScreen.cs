@@ -49,6 +49,7 @@ namespace Spanish
         void CoopMenuEntrySelected(object sender, EventArgs e)
         {
             Options.coop = true;
+            Options.GroupScore = 0;
             LoadingScreen.Load(ScreenManager, true, new GameEngine());
         }
 

@@ -151,9 +151,24 @@ namespace Spanish.Tests
         [Fact]
         public void CoopUsesCoopTimersAndAddsRoundsToTheGroupScore()
         {
-            Options.coop = true;
+            // A group total left over from an earlier game.
+            Options.GroupScore = 60;
             Options.timeLimit = false;
-            MatchingGame matching = Practice<MatchingGame>(GameType.Matching, PlayerIndex.One, PlayerIndex.Two);
+            MainMenuScreen menu = new MainMenuScreen();
+            Add(menu);
+            Steps(10);
+            menu.selectedEntry = 1;
+            Step(Press(Keys.Enter));
+            WaitFor<GameEngine>();
+            Steps(3);
+            SignIn(PlayerIndex.One);
+            SignIn(PlayerIndex.Two);
+            Assert.True(Options.coop);
+            Assert.Equal(0, Options.GroupScore);
+
+            Guide.SimulateTrialMode = false;
+            ChooseAndStart(GameType.Matching);
+            MatchingGame matching = Play<MatchingGame>();
             Assert.False((bool)Field(matching, "isTimed"));
             Assert.Equal(60, Field(matching, "timeLimit"));
 
