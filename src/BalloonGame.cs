@@ -75,8 +75,8 @@ namespace Spanish
         }
 
         /// <summary>
-        /// The pad and keyboard states read here come from the previous Update, so movement lags
-        /// input by one frame. Any positive stick value moves the crosshair, with no dead zone.
+        /// The pad states read here come from the previous Update, so pad movement lags input by
+        /// one frame. Any positive stick value moves the crosshair, with no dead zone.
         /// </summary>
         public override void HandleInput(InputState input)
         {
@@ -87,6 +87,7 @@ namespace Spanish
 
             foreach (int i in activePlayers)
             {
+                kState = input.CurrentKeyboardStates[i];
                 if (input.IsPauseGame((PlayerIndex)i))
                     ScreenManager.AddScreen(new PauseMenuScreen((PlayerIndex)i));
 
@@ -129,7 +130,6 @@ namespace Spanish
                 foreach (int i in activePlayers)
                 {
                     gamePadStates[i] = GamePad.GetState((PlayerIndex)i);
-                    kState = Keyboard.GetState((PlayerIndex)i);
                     playerCrosshair[i].Update(gameTime);
                 }
 

@@ -32,9 +32,10 @@ namespace Spanish
         public ChooseCategory(List<int> activePlayers)
         {
             menu = new ChooseCategoryMenu[4];
-            // Starts with players One and Two; sign-out adds a player's index here and sign-in
-            // removes it, and A from one of these pads opens sign-in.
+            // Starts with players One and Two, less those already playing; sign-out adds a
+            // player's index here and sign-in removes it, and A from one of these pads opens sign-in.
             inactivePlayers = new List<int>(new int[] { (int)PlayerIndex.One, (int)PlayerIndex.Two});
+            inactivePlayers.RemoveAll(activePlayers.Contains);
             // Only the fifth position, (640,200), is read, for placing the menu.
             positions = new Vector2[]{ new Vector2(80,220), new Vector2(740,220), new Vector2(100,385), new Vector2(740,385), new Vector2(640,200) };
             IsPopup = true;
@@ -50,6 +51,13 @@ namespace Spanish
                 // The content manager is created once, but the menu reloads its content on every
                 // LoadContent call.
                 menu[0].LoadContent(content);
+        }
+
+        public override void UnloadContent()
+        {
+            SignedInGamer.SignedOut -= new EventHandler<SignedOutEventArgs>(dropOut);
+            SignedInGamer.SignedIn -= new EventHandler<SignedInEventArgs>(dropIn);
+            content.Unload();
         }
 
         public override void HandleInput(InputState input)

@@ -89,16 +89,15 @@ namespace Spanish
                         // Spawns at x 1280 to 1299 and y 50 to 669, since upper bounds are
                         // exclusive.
                         Enemy e = new Enemy(realList[num], true, new Vector2(random.Next(1280, 1300), random.Next(50, 670)));
-                        // Speed is 0 to 1.99 pixels per frame to the left. A draw of 0 gives a
-                        // word that never moves.
-                        e.vel = new Vector2(-(float)random.Next(200)/100, 0);
+                        // Speed is 0.01 to 1.99 pixels per frame to the left.
+                        e.vel = new Vector2(-(float)random.Next(1, 200)/100, 0);
                         enemyList.Add(e);
                     }
                     else
                     {
                         num = random.Next(decoyList.Count);
                         Enemy e = new Enemy(decoyList[num], false, new Vector2(random.Next(1280, 1300), random.Next(50, 670)));
-                        e.vel = new Vector2(-(float)random.Next(200) / 100, 0);
+                        e.vel = new Vector2(-(float)random.Next(1, 200) / 100, 0);
                         enemyList.Add(e);
                     }
                     tick = 0;

@@ -125,6 +125,8 @@ namespace Spanish
 
         public override void UnloadContent()
         {
+            SignedInGamer.SignedOut -= new EventHandler<SignedOutEventArgs>(dropOut);
+            SignedInGamer.SignedIn -= new EventHandler<SignedInEventArgs>(dropIn);
             content.Unload();
         }
 
@@ -199,8 +201,8 @@ namespace Spanish
         // The match results are the end of a regular shuffled match
         private void matchEnd()
         {
-            // Only a shuffled match consumes a subcategory and shows results; single-game practice
-            // skips both.
+            // A shuffled match consumes one subcategory and shows results; single-game practice
+            // drops what it queued and skips the results.
             if (desiredGameType == GameType.All)
             {
                 playlist.RemoveAt(playlist.Count - 1);
@@ -211,6 +213,7 @@ namespace Spanish
             else
             {
                 // If a player has chosen to play just one game type, there is no match session constraints. Practice makes perfect!
+                playlist.Clear();
                 MatchComplete(null, null);
             }
         }

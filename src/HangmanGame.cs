@@ -280,24 +280,27 @@ namespace Spanish
                         if (p.isKnown)
                             unknownList.Add(p.word);
                     }
+                    firstLoop = false;
                 }
                 else
                 {                   
-                    for (indexer = 0; i < unknownList.Count; indexer++)
+                    for (indexer = 0; indexer < unknownList.Count; indexer++)
                     {
                         //Check and see if what the player has marked
-                        if (!pData[i].GetWordData(subCat.Category, subCat.Title, unknownList[i]).isKnown)
+                        if (!pData[i].GetWordData(subCat.Category, subCat.Title, unknownList[indexer]).isKnown)
                         {
                             //Word is not known - Add to list item for removal
                             removeList.Add(indexer);
                         }
                     }
 
-                    //Actually remove the items
+                    //Actually remove the items, the highest index first so the others stay in place
+                    removeList.Reverse();
                     foreach (int j in removeList)
                     {
                         unknownList.RemoveAt(j);
                     }
+                    removeList.Clear();
 
 
                 }

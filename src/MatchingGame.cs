@@ -308,7 +308,7 @@ namespace Spanish
             // subcategory word; the break keeps the loop from running forever on short lists.
             for (i = indexes.Count; i < entriesPerQuestion; i++)
             {
-                if (indexes.Count == subCat.List.Count)
+                if (indexes.Count >= subCat.List.Count)
                     break;
 
                 do

@@ -261,7 +261,7 @@ namespace Spanish
             if (menuTitle != null)
             {
                 Vector2 titlePosition = new Vector2(640, 100);
-                Vector2 titleOrigin = font.MeasureString(menuTitle) / 2;
+                Vector2 titleOrigin = titlefont.MeasureString(menuTitle) / 2;
                 // Alpha follows TransitionAlpha, so the title fades with the screen.
                 Color titleColor = new Color(255, 69, 00, (int)TransitionAlpha);
                 float titleScale = 1.0f;
@@ -269,7 +269,7 @@ namespace Spanish
                 // The title rises by up to 100 pixels as the offset grows.
                 titlePosition.Y -= transitionOffset * 100;
 
-                spriteBatch.DrawString(titlefont, menuTitle, titlePosition-titleOrigin, titleColor, 0,
+                spriteBatch.DrawString(titlefont, menuTitle, titlePosition, titleColor, 0,
                                         titleOrigin, titleScale, SpriteEffects.None, 0);
             }
             // The back prompt is fixed and does not slide. Subclasses change its label through

@@ -275,7 +275,7 @@ namespace Spanish
                                 int r = random.Next(allList.Count);
                                 answers[i] = new WordEntry(allList[r]);
                                 allList.RemoveAt(r);
-                            } while (answers[i].IsIn(usedList) && allList.Count > 0);
+                            } while (answers[i].IsIn(usedList));
 
                             if (flag)
                                 usedList.Add(new WordEntry(answers[i]));
@@ -340,6 +340,7 @@ namespace Spanish
             if (playerAnswers[i] == null)
             {
                 pData[i].WrongAnswer(question);
+                details.Perfect = false;
                   continue;
             }
             Button b = playerAnswers[i];
@@ -369,6 +370,8 @@ namespace Spanish
             questionsAsked++;
             if (questionsAsked >= questionsPerGame)
             {
+                // The last question's time, which no later loadQuestion adds.
+                totalTimeElapsed += timer.timeElapsed;
                 MultiChoiceResults results = new MultiChoiceResults(pDisplay, activePlayers);
                 results.ReturnToGame += ReturnToGame;
                 ScreenManager.AddScreen(results);

@@ -105,6 +105,7 @@ namespace Spanish
                 // Dead planes ignore all input, including the pause button.
                 if (!planes[i].isAlive)
                     continue;
+                kState = input.CurrentKeyboardStates[i];
                 if (input.IsPauseGame((PlayerIndex)i))
                     ScreenManager.AddScreen(new PauseMenuScreen((PlayerIndex)i));
                 // Any nonzero stick deflection counts. Each direction is tested separately, so
@@ -144,7 +145,6 @@ namespace Spanish
                 foreach (int i in activePlayers)
                 {
                     gamePadStates[i] = GamePad.GetState((PlayerIndex)i);
-                    kState = Keyboard.GetState((PlayerIndex)i);
                 }
 
                 bulletManager.Update(gameTime);

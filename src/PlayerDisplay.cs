@@ -92,9 +92,9 @@ namespace Spanish
             actionImageAdjustment = new Vector2(310, 0);
             showing = Showing.None;
 
-            // Panels for players One and Two move the action image to (-100, 0) instead of the
-            // default (310, 0).
-            if (index == PlayerIndex.One || index == PlayerIndex.Two)
+            // The right-hand panels, players Two and Four, move the action image to (-100, 0)
+            // instead of the default (310, 0).
+            if (index == PlayerIndex.Two || index == PlayerIndex.Four)
                 actionImageAdjustment = new Vector2(-100, 0);
 
             this.index = (int)index;

@@ -132,6 +132,11 @@ namespace Spanish
             dimmer = content.Load<Texture2D>("blank");
         }
 
+        public override void UnloadContent()
+        {
+            content.Unload();
+        }
+
         public virtual void resultsOver()
         {
             if (ReturnToGame != null)

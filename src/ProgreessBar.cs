@@ -37,9 +37,9 @@ namespace Spanish
             // delta is the elapsed fraction of the timer, capped at 1 so the marker stops once
             // time runs out; for example 3 of 5 seconds gives 0.6.
             delta = Math.Min((float)timer.timeElapsed / (float)timer.initialTime, 1.0f);
-            // delta scales endPos.X and then startPos.X is added, so at delta 1 the marker sits at
-            // 300 + 500 = 800, not at endPos.X.
-            markerPos.X = ((delta) * (float)endPos.X + (float)startPos.X);
+            // delta moves the marker along the span from startPos.X to endPos.X, so at delta 1 it
+            // sits at endPos.X.
+            markerPos.X = ((delta) * (float)(endPos.X - startPos.X) + (float)startPos.X);
         }
 
         public void Draw(SpriteBatch batch)

@@ -312,6 +312,7 @@ namespace Spanish
             foreach (int i in activePlayers)
             {
                 hands[i].Reset();
+                canSlap[i] = false;
             }
         }
 

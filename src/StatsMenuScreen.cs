@@ -125,6 +125,10 @@ namespace Spanish
                 }
             
         }
+        public override void UnloadContent()
+        {
+            SignedInGamer.SignedOut -= new EventHandler<SignedOutEventArgs>(dropOut);
+        }
         /// <summary>
         /// Closes only when this screen's player signs out; other gamers signing out leave it open.
         /// </summary>

@@ -198,7 +198,7 @@ namespace Spanish
         public void JiggleDown()
         {
             if (!isSlapping && !throwingAway)
-                targetPos = startPos[index] + new Vector2(20, 30);
+                targetPos = startPos[index] + new Vector2(0, 30);
         }
     }
 
@@ -299,7 +299,7 @@ namespace Spanish
 
             inactivePlayers = new List<int> { 0, 1, 2, 3 };
 
-            // These static handlers are added per screen and never removed in the code shown.
+            // These static handlers are added per screen and removed in UnloadContent.
             SignedInGamer.SignedOut += new EventHandler<SignedOutEventArgs>(dropOut);
             SignedInGamer.SignedIn += new EventHandler<SignedInEventArgs>(dropIn);
         }
@@ -316,6 +316,8 @@ namespace Spanish
 
         public override void UnloadContent()
         {
+            SignedInGamer.SignedOut -= new EventHandler<SignedOutEventArgs>(dropOut);
+            SignedInGamer.SignedIn -= new EventHandler<SignedInEventArgs>(dropIn);
             content.Unload();
         }
 
@@ -402,6 +404,10 @@ namespace Spanish
         private void dropOut(object sender, SignedOutEventArgs e)
         {
             int i = (int)e.Gamer.PlayerIndex;
+
+            // A signed-in gamer who is not in the round holds no turn.
+            if (inactivePlayers.Contains(i))
+                return;
             
             activePlayers.Add(i);
             activePlayers.Sort();
@@ -430,9 +436,9 @@ namespace Spanish
 
             inactivePlayers.Remove(i);
 
-            // A seat joining at or below the current turn index moves apIndex forward by one,
+            // A seat joining at or before the current turn position moves apIndex forward by one,
             // wrapping at the list count.
-            if (i <= apIndex && activePlayers.Count > 1)
+            if (activePlayers.IndexOf(i) <= apIndex && activePlayers.Count > 1)
             {
                 apIndex = (apIndex + 1) % activePlayers.Count;
             }

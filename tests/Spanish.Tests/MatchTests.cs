@@ -112,7 +112,7 @@ namespace Spanish.Tests
         [Fact]
         public void PracticePlaysOneMinigameOnTheChosenSubcategory()
         {
-            StartEngine(PlayerIndex.One);
+            GameEngine engine = StartEngine(PlayerIndex.One);
             Guide.SimulateTrialMode = false;
             ChooseAndStart(GameType.Slap, 1);
             SlapGame slap = Play<SlapGame>();
@@ -121,6 +121,8 @@ namespace Spanish.Tests
             Finish();
             Assert.Null(Top<MatchResults>());
             Assert.NotNull(Top<ChooseCategory>());
+            // Nothing of the practice stays queued for a later match.
+            Assert.Empty((List<SubCat>)Field(engine, "playlist"));
         }
 
         [Fact]

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -57,6 +59,20 @@ namespace Spanish.Tests
         }
 
         [Fact]
+        public void WordMatchTakesAWorkingListLongerThanItsSubcategory()
+        {
+            GameEngine engine = StartEngine(PlayerIndex.One);
+            List<WordEntry> colors = ManagerOfList.GetSubCat("The Basics", "Colors").List;
+            SubCat fourColors = new SubCat("Colors", "The Basics");
+            fourColors.List.AddRange(colors.Take(4));
+            MatchingGame matching = new MatchingGame((List<int>)Field(engine, "activeGamers"), (PlayerDisplay[])Field(engine, "pDisplays"), fourColors, (PlayerData[])Field(engine, "dataList"), colors.Skip(3).ToList());
+            Add(matching);
+
+            Assert.True(Task.Run(() => matching.Update(frame, false, false)).Wait(5000));
+            Assert.Equal(5, ((List<WordEntry>)Field(matching, "commonListEng")).Count);
+        }
+
+        [Fact]
         public void WordMatchInVersusPassesTheTurnWhenTheTurnTimerRunsOut()
         {
             MatchingGame matching = Practice<MatchingGame>(GameType.Matching, PlayerIndex.One, PlayerIndex.Two);
@@ -87,6 +103,41 @@ namespace Spanish.Tests
             Assert.Equal(20, RoundScore(multi, 0));
             SeeResults<MultiChoiceResults>();
             Assert.NotNull(Top<ChooseCategory>());
+        }
+
+        [Fact]
+        public void MultipleChoiceInVersusShowsFourWordsAndCountsTimeAndSilence()
+        {
+            GameEngine engine = StartEngine(PlayerIndex.One, PlayerIndex.Two);
+            PlayerData[] data = (PlayerData[])Field(engine, "dataList");
+            List<WordEntry> colors = ManagerOfList.GetSubCat("The Basics", "Colors").List;
+            // Both players know the same two words and have seen no others.
+            foreach (int player in new[] { 0, 1 })
+            {
+                data[player].RightAnswer(colors[0]);
+                data[player].RightAnswer(colors[1]);
+            }
+            Guide.SimulateTrialMode = false;
+            ChooseAndStart(GameType.MultiChoice);
+            MultiChoiceGame multi = Play<MultiChoiceGame>();
+            WordGames.GameCompleteEventArgs report = null;
+            multi.GameComplete += (sender, args) => report = args;
+            List<Button> buttons = (List<Button>)Field(multi, "buttonList");
+            Timer timer = (Timer)Field(multi, "timer");
+            Keys[] keys = { Keys.X, Keys.Y, Keys.A, Keys.B };
+
+            for (int question = 0; question < 4; question++)
+            {
+                Assert.Equal(4, buttons.Select(b => b.Word.English).Distinct().Count());
+                // Player One answers right; player Two lets the 15 seconds run out.
+                Step(Press(keys[buttons.FindIndex(b => b.isCorrect)]));
+                timer.timeElapsed = 15;
+                SeeResults<MultiChoiceQuestionResults>();
+            }
+            SeeResults<MultiChoiceResults>();
+
+            Assert.False(report.Perfect);
+            Assert.InRange(report.TimePlayed, 60, 64);
         }
 
         const string letters = "abcdefghijklmnñopqrstuvwxyzáéíóúü";
@@ -135,6 +186,28 @@ namespace Spanish.Tests
             Assert.NotNull(Top<ChooseCategory>());
         }
 
+        [Fact]
+        public void HangmanPicksAWordThatEveryPlayerKnows()
+        {
+            GameEngine engine = StartEngine(PlayerIndex.One, PlayerIndex.Two, PlayerIndex.Three);
+            PlayerData[] data = (PlayerData[])Field(engine, "dataList");
+            List<WordEntry> colors = ManagerOfList.GetSubCat("The Basics", "Colors").List;
+            foreach (WordEntry known in colors.Take(5))
+                data[0].RightAnswer(known);
+            foreach (WordEntry known in colors.Skip(1).Take(3))
+                data[1].RightAnswer(known);
+            data[2].RightAnswer(colors[2]);
+            Guide.SimulateTrialMode = false;
+            ChooseAndStart(GameType.Hangman);
+            HangmanGame hangman = Play<HangmanGame>();
+
+            for (int pick = 0; pick < 5; pick++)
+            {
+                Assert.Equal(colors[2].English, ((SecretWord)Field(hangman, "secretWord")).word.English);
+                Call(hangman, "loadWord");
+            }
+        }
+
         static readonly WordEntry word = new WordEntry("rojo", "red", "The Basics", "Colors");
 
         [Fact]
@@ -159,6 +232,7 @@ namespace Spanish.Tests
             ((Timer)Field(planes, "timer")).timeElapsed = 59;
             enemies.Clear();
             WaitFor<PlaneResults>(100);
+            Assert.Equal(500f, ((Vector2)Field(Field(planes, "progressBar"), "markerPos")).X);
             Assert.True(plane.isAlive);
             Assert.Equal(10, RoundScore(planes, 0));
             SeeResults<PlaneResults>();
@@ -209,6 +283,18 @@ namespace Spanish.Tests
             Assert.Equal(-10, RoundScore(slap, 0));
             SeeResults<SlapResults>();
             Assert.NotNull(Top<ChooseCategory>());
+        }
+
+        [Fact]
+        public void SlapIsOffWhileTheNextClueShows()
+        {
+            SlapGame slap = Practice<SlapGame>(GameType.Slap, PlayerIndex.One);
+            // Nobody slaps, so the clue ends once its match has shown too often.
+            SeeResults<SlapQuestionResults>(10000);
+
+            Assert.True((bool)Field(slap, "showClueOnly"));
+            Step(Press(Keys.A));
+            Assert.Equal(0, RoundScore(slap, 0));
         }
 
         [Fact]

@@ -92,6 +92,30 @@ namespace Spanish.Tests
             manager.Draw(frame);
             WaitFor<MainMenuScreen>();
             Assert.Equal(new[] { typeof(BackgroundScreen), typeof(MainMenuScreen) }, manager.GetScreens().Select(s => s.GetType()));
+            // The game's screens are gone and no longer hear sign-ins.
+            Assert.Equal(0, SignInListeners());
+        }
+
+        [Fact]
+        public void SignInsAndSignOutsMidRoundKeepWhoseTurnItIs()
+        {
+            // Player Two is signed in but does not join the game.
+            SignIn(PlayerIndex.Two);
+            StartEngine(PlayerIndex.One, PlayerIndex.Four);
+            ChooseAndStart();
+            MatchingGame matching = Play<MatchingGame>();
+            List<int> turns = (List<int>)Field(matching, "activePlayers");
+            if ((int)Field(matching, "apIndex") == 0)
+                Call(matching, "nextPlayer");
+            Assert.Equal(3, turns[(int)Field(matching, "apIndex")]);
+
+            SignIn(PlayerIndex.Three);
+            Assert.Equal(new[] { 0, 2, 3 }, turns);
+            Assert.Equal(3, turns[(int)Field(matching, "apIndex")]);
+
+            SignOut(PlayerIndex.Two);
+            Assert.Equal(new[] { 0, 2, 3 }, turns);
+            Assert.Equal(3, turns[(int)Field(matching, "apIndex")]);
         }
 
         [Fact]
@@ -132,6 +156,7 @@ namespace Spanish.Tests
             Step(Press(Keys.Escape));
             Steps(10);
             Assert.Null(Top<StatsMenuScreen>());
+            Assert.Equal(0, SignInListeners());
         }
 
         [Fact]

@@ -220,13 +220,8 @@ namespace Spanish.Tests
             menu.ChangeMenuSelection(-2);
             Steps(5);
             Step(Press(Keys.A));
-            // A later category screen still counts player One as not joined, so A opens the
-            // sign-in guide as well; Escape closes it.
-            if (Guide.IsVisible)
-            {
-                guide.ReadInput(new KeyboardState(), new GamePadState[4]);
-                guide.ReadInput(new KeyboardState(Keys.Escape), new GamePadState[4]);
-            }
+            // A joined player's A starts the game and opens no sign-in guide.
+            Assert.False(Guide.IsVisible);
             Step();
         }
 
@@ -267,6 +262,20 @@ namespace Spanish.Tests
         protected static int RoundScore(WordGames minigame, int seat)
         {
             return ((PlayerDisplay[])Field(minigame, "pDisplay"))[seat].GetRoundScore();
+        }
+
+        /// <summary>
+        /// The screens still listening to sign-ins and sign-outs.
+        /// </summary>
+        protected static int SignInListeners()
+        {
+            int count = 0;
+            foreach (string name in new[] { "SignedIn", "SignedOut" })
+            {
+                Delegate handlers = (Delegate)typeof(SignedInGamer).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+                count += handlers == null ? 0 : handlers.GetInvocationList().Length;
+            }
+            return count;
         }
 
         protected static object Field(object target, string name)
