@@ -59,7 +59,7 @@ namespace Spanish
         /// </summary>
         void StatsMenuEntrySelected(object sender, EventArgs e)
         {
-            PlayerIndex player = i;
+            PlayerIndex player = playerIndex;
 
             if (Gamer.SignedInGamers[player] != null)
                 ScreenManager.AddScreen(new StatsMenuScreen(player));
@@ -77,7 +77,7 @@ namespace Spanish
 
         void OptionsMenuEntrySelected(object sender, EventArgs e)
         {
-            ScreenManager.AddScreen(new Options(i));
+            ScreenManager.AddScreen(new Options(playerIndex));
         }
 
         protected override void OnCancel()

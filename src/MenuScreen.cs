@@ -17,7 +17,7 @@ namespace Spanish
         /// player may, it is overwritten with whichever player last pressed select, so it records
         /// who made the choice.
         /// </summary>
-        protected PlayerIndex i;
+        protected PlayerIndex playerIndex;
         List<MenuEntry> menuEntries = new List<MenuEntry>();
         public int selectedEntry = 0;
         protected IList<MenuEntry> MenuEntries
@@ -59,13 +59,13 @@ namespace Spanish
             // ends.
             TransitionOnTime = TimeSpan.FromSeconds(0.5);
             TransitionOffTime = TimeSpan.FromSeconds(0.5);
-            Console.WriteLine(i.ToString());
+            Console.WriteLine(playerIndex.ToString());
         }
         /// <summary>
-        /// Use this overload when the menu must answer to one player. The other overload leaves i
-        /// at its default, PlayerIndex.One.
+        /// Use this overload when the menu must answer to one player. The other overload leaves
+        /// playerIndex at its default, PlayerIndex.One.
         /// </summary>
-        public MenuScreen(string menuTitle, PlayerIndex i)
+        public MenuScreen(string menuTitle, PlayerIndex playerIndex)
         {
             if (menuTitle != null)
             {
@@ -74,7 +74,7 @@ namespace Spanish
                     anyPlayer = false;
             }
 
-            this.i = i;
+            this.playerIndex = playerIndex;
             TransitionOnTime = TimeSpan.FromSeconds(0.5);
             TransitionOffTime = TimeSpan.FromSeconds(0.5);
         }
@@ -120,7 +120,7 @@ namespace Spanish
                     {
                         if (input.IsMenuSelect((PlayerIndex)i))
                         {
-                            this.i = (PlayerIndex)i;
+                            playerIndex = (PlayerIndex)i;
                             Game1.soundBank.PlayCue("click3");
                             OnSelectEntry(selectedEntry);
                         }
@@ -132,7 +132,7 @@ namespace Spanish
                 }
                 else
                 {
-                    if (input.IsMenuUp(i))
+                    if (input.IsMenuUp(playerIndex))
                     {
                         Game1.soundBank.PlayCue("click2");
                         selectedEntry--;
@@ -141,7 +141,7 @@ namespace Spanish
                             selectedEntry = menuEntries.Count - 1;
                     }
 
-                    if (input.IsMenuDown(i))
+                    if (input.IsMenuDown(playerIndex))
                     {
                         Game1.soundBank.PlayCue("click2");
                         selectedEntry++;
@@ -150,12 +150,12 @@ namespace Spanish
                             selectedEntry = 0;
                     }
 
-                    if (input.IsMenuSelect(i))
+                    if (input.IsMenuSelect(playerIndex))
                     {
                         Game1.soundBank.PlayCue("click3");
                         OnSelectEntry(selectedEntry);
                     }
-                    else if (input.IsMenuCancel(i))
+                    else if (input.IsMenuCancel(playerIndex))
                     {
                         OnCancel();
                     }

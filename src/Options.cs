@@ -52,7 +52,7 @@ namespace Spanish
 
         #region Initialization
 
-        public Options(PlayerIndex i) : base("Options", i)
+        public Options(PlayerIndex playerIndex) : base("Options", playerIndex)
         {
             // Create our menu entries.
             timeLimitMenuEntry = new MenuEntry(string.Empty);
@@ -166,7 +166,7 @@ namespace Spanish
 
                 // When a gamer is signed in but the device is disconnected, selecting the entry
                 // shows nothing.
-                if (Gamer.SignedInGamers[i] != null)
+                if (Gamer.SignedInGamers[playerIndex] != null)
                 {
                     if (Game1.device.IsConnected)
                     {
@@ -176,7 +176,7 @@ namespace Spanish
                         ScreenManager.AddScreen(confirmResetScoreMessageBox);
                     }
                 }
-                else if (Gamer.SignedInGamers[i] == null)
+                else if (Gamer.SignedInGamers[playerIndex] == null)
                 {
                     message = "You must sign in to your profile to check your stats!\nDo you want to sign in right now?";
                     confirmResetScoreMessageBox = new MessageBoxScreen(message, true);
@@ -194,7 +194,7 @@ namespace Spanish
             StorageContainer container = Game1.device.OpenContainer("Arriba");
             string filePath = Path.Combine(container.Path,
                 // Sign the file with local user's gamertag
-                Gamer.SignedInGamers[i].Gamertag + "arriba");
+                Gamer.SignedInGamers[playerIndex].Gamertag + "arriba");
             // Check if file exists in storage container
             if (File.Exists(filePath))
             {
@@ -223,7 +223,7 @@ namespace Spanish
                     string message;
                     MessageBoxScreen confirmResetScoreMessageBox;
 
-                    if (Gamer.SignedInGamers[i] != null)
+                    if (Gamer.SignedInGamers[playerIndex] != null)
                     {
                         if (Game1.device.IsConnected)
                         {
@@ -233,7 +233,7 @@ namespace Spanish
                             ScreenManager.AddScreen(confirmResetScoreMessageBox);
                         }
                     }
-                    else if (Gamer.SignedInGamers[i] == null)
+                    else if (Gamer.SignedInGamers[playerIndex] == null)
                     {
 
                         message = "You must sign in to your profile to check your stats!\nDo you want to sign in right now?";
@@ -253,12 +253,12 @@ namespace Spanish
         {
             // The Marketplace needs a LIVE-enabled profile; with nobody signed in, sign-in is
             // offered restricted to online profiles.
-            if (Gamer.SignedInGamers[i] != null)
+            if (Gamer.SignedInGamers[playerIndex] != null)
             {
-                if (Gamer.SignedInGamers[i].IsSignedInToLive)
+                if (Gamer.SignedInGamers[playerIndex].IsSignedInToLive)
                 {
                     //show guide
-                    Guide.ShowMarketplace(i);
+                    Guide.ShowMarketplace(playerIndex);
                 }
                 else
                 {

@@ -14,8 +14,6 @@ namespace Spanish
     class PauseMenuScreen : MenuScreen
     {
         MenuEntry buyMenuEntry;
-        // The player who paused, stored by MenuScreen as i.
-        PlayerIndex playerIndex { get { return i; } }
 
         public PauseMenuScreen(PlayerIndex playerIndex)
             : base("Paused", playerIndex)

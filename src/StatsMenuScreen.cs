@@ -28,7 +28,6 @@ namespace Spanish
 
         Texture2D crown;
         Entry entry = Entry.Cat;
-        PlayerIndex j;
         PlayerData pData;
         Color highlight = Color.DarkOrange;
 
@@ -68,14 +67,13 @@ namespace Spanish
         /// <summary>
         /// Constructor.
         /// </summary>
-        public StatsMenuScreen(PlayerIndex j)
-            : base(Gamer.SignedInGamers[j].Gamertag, j)
+        public StatsMenuScreen(PlayerIndex playerIndex)
+            : base(Gamer.SignedInGamers[playerIndex].Gamertag, playerIndex)
         {
             SignedInGamer.SignedOut += new EventHandler<SignedOutEventArgs>(dropOut);
 
-            this.j = j;
             // Loaded once; nothing reloads the data while the screen is open.
-            pData = loadPlayerData(Gamer.SignedInGamers[j].Gamertag);
+            pData = loadPlayerData(Gamer.SignedInGamers[playerIndex].Gamertag);
             currentCatList = pData.list;
             // A player with no categories, or whose first category has no subcategories, sees only
             // the no-stats message. Select and back both close the screen in that case.
@@ -134,22 +132,22 @@ namespace Spanish
         /// </summary>
         void dropOut(object sender, SignedOutEventArgs e)
         {
-            if (e.Gamer.PlayerIndex == j)
+            if (e.Gamer.PlayerIndex == playerIndex)
                 ExitScreen();
         }
         /// <summary>
-        /// Replaces the base handling entirely: only player j is read, and isWaiting and
-        /// selectedEntry play no part.
+        /// Replaces the base handling entirely: only this screen's player is read, and isWaiting
+        /// and selectedEntry play no part.
         /// </summary>
         public override void HandleInput(InputState input)
         {
-            if (input.IsMenuUp(j))
+            if (input.IsMenuUp(playerIndex))
                 switchEntries(-1);
-            if (input.IsMenuDown(j))
+            if (input.IsMenuDown(playerIndex))
                 switchEntries(1);
-            if (input.IsMenuSelect(j))
+            if (input.IsMenuSelect(playerIndex))
                 selectEntry();
-            if (input.IsMenuCancel(j))
+            if (input.IsMenuCancel(playerIndex))
                 goBack();
         }
         public override void Update(GameTime gameTime, bool otherScreenHasFocus, bool coveredByOtherScreen)
@@ -288,7 +286,7 @@ namespace Spanish
             if (noStats)
             {
                 spriteBatch.Begin();
-                spriteBatch.DrawString(otherFont, "No stats for " + Gamer.SignedInGamers[j].Gamertag + ".\nCome back after playing a few games.", new Vector2(200,200), Color.White);
+                spriteBatch.DrawString(otherFont, "No stats for " + Gamer.SignedInGamers[playerIndex].Gamertag + ".\nCome back after playing a few games.", new Vector2(200,200), Color.White);
                 spriteBatch.End();
             }
             else

@@ -42,7 +42,7 @@ namespace Spanish.Tests
             // Options opens for the player who pressed select.
             menu.selectedEntry = 3;
             Step(PadPress(PlayerIndex.Three, Buttons.A));
-            Assert.Equal(PlayerIndex.Three, (PlayerIndex)Field(Top<Options>(), "i"));
+            Assert.Equal(PlayerIndex.Three, (PlayerIndex)Field(Top<Options>(), "playerIndex"));
             manager.RemoveScreen(Top<Options>());
 
             // Exit asks the game to close.
@@ -82,7 +82,7 @@ namespace Spanish.Tests
 
             PadOnGuide(PlayerIndex.Two, Buttons.A);
             StatsMenuScreen stats = WaitFor<StatsMenuScreen>();
-            Assert.Equal(PlayerIndex.Two, (PlayerIndex)Field(stats, "j"));
+            Assert.Equal(PlayerIndex.Two, (PlayerIndex)Field(stats, "playerIndex"));
         }
 
         [Fact]
@@ -107,7 +107,7 @@ namespace Spanish.Tests
 
             pause.selectedEntry = 2;
             Step(PadPress(PlayerIndex.Two, Buttons.A));
-            Assert.Equal(PlayerIndex.Two, (PlayerIndex)Field(Top<Options>(), "i"));
+            Assert.Equal(PlayerIndex.Two, (PlayerIndex)Field(Top<Options>(), "playerIndex"));
             manager.RemoveScreen(Top<Options>());
 
             pause.selectedEntry = 3;
