@@ -260,7 +260,7 @@ namespace Spanish
         private void loadWord()
         {
             //Make sure list is clean before adding new words into it
-            List<WordEntry> unknownList = new List<WordEntry>();
+            List<WordEntry> knownList = new List<WordEntry>();
 
             //This list will hold word indices that get removed
             //from our temporary list
@@ -268,7 +268,7 @@ namespace Spanish
 
             int indexer = 0;
             bool firstLoop = true;
-            // The first active player's list fills unknownList, and each later player's list is
+            // The first active player's list fills knownList, and each later player's list is
             // then used to filter it.
             foreach (int i in activePlayers)
             {
@@ -278,16 +278,16 @@ namespace Spanish
                     foreach (WordData p in pData[i].GetWordDataList(subCat.Category, subCat.Title))
                     {
                         if (p.isKnown)
-                            unknownList.Add(p.word);
+                            knownList.Add(p.word);
                     }
                     firstLoop = false;
                 }
                 else
                 {                   
-                    for (indexer = 0; indexer < unknownList.Count; indexer++)
+                    for (indexer = 0; indexer < knownList.Count; indexer++)
                     {
                         //Check and see if what the player has marked
-                        if (!pData[i].GetWordData(subCat.Category, subCat.Title, unknownList[indexer]).isKnown)
+                        if (!pData[i].GetWordData(subCat.Category, subCat.Title, knownList[indexer]).isKnown)
                         {
                             //Word is not known - Add to list item for removal
                             removeList.Add(indexer);
@@ -298,7 +298,7 @@ namespace Spanish
                     removeList.Reverse();
                     foreach (int j in removeList)
                     {
-                        unknownList.RemoveAt(j);
+                        knownList.RemoveAt(j);
                     }
                     removeList.Clear();
 
@@ -307,10 +307,10 @@ namespace Spanish
             }
 
             // If no words were gathered, one comes from ManagerOfList instead.
-            if (unknownList.Count == 0)
+            if (knownList.Count == 0)
                 secretWord = new SecretWord(ManagerOfList.GetWord());
             else                
-            secretWord = new SecretWord(unknownList[random.Next(unknownList.Count)]);
+            secretWord = new SecretWord(knownList[random.Next(knownList.Count)]);
 
             details.WordList.Add(secretWord.word);
 

@@ -272,9 +272,9 @@ namespace Spanish
         /// </summary>
         private void loadCommonList(SubCat subCat, PlayerData[] pData)
         {
-            List<WordEntry> list1 = new List<WordEntry>();
+            List<WordEntry> unshuffledSpa = new List<WordEntry>();
             List<int> indexes = new List<int>();
-            int index2;
+            int wordIndex;
 
             int i = 0;
 
@@ -289,18 +289,18 @@ namespace Spanish
 
                     do
                     {
-                        index2 = random.Next(workingList.Count);
+                        wordIndex = random.Next(workingList.Count);
                     }
-                    while (indexes.Contains(index2));
+                    while (indexes.Contains(wordIndex));
 
-                    WordEntry tempEng = new WordEntry(workingList[index2]);
-                    WordEntry tempSpa = new WordEntry(workingList[index2]);
+                    WordEntry tempEng = new WordEntry(workingList[wordIndex]);
+                    WordEntry tempSpa = new WordEntry(workingList[wordIndex]);
 
                     commonListEng.Add(tempEng);
-                    list1.Add(tempSpa);
+                    unshuffledSpa.Add(tempSpa);
 
-                    details.WordList.Add(new WordEntry(workingList[index2]));
-                    indexes.Add(index2);
+                    details.WordList.Add(new WordEntry(workingList[wordIndex]));
+                    indexes.Add(wordIndex);
                 }
             }
 
@@ -313,26 +313,27 @@ namespace Spanish
 
                 do
                 {
-                    index2 = random.Next(subCat.List.Count);
+                    wordIndex = random.Next(subCat.List.Count);
                 }
-                while (indexes.Contains(index2));
+                while (indexes.Contains(wordIndex));
 
-                WordEntry tempEng = new WordEntry(subCat.List[index2]);
-                WordEntry tempSpa = new WordEntry(subCat.List[index2]);
+                WordEntry tempEng = new WordEntry(subCat.List[wordIndex]);
+                WordEntry tempSpa = new WordEntry(subCat.List[wordIndex]);
 
                 commonListEng.Add(tempEng);
-                list1.Add(tempSpa);
+                unshuffledSpa.Add(tempSpa);
 
-                details.WordList.Add(new WordEntry(subCat.List[index2]));
-                indexes.Add(index2);
+                details.WordList.Add(new WordEntry(subCat.List[wordIndex]));
+                indexes.Add(wordIndex);
             }
 
-            // Drawing randomly from list1 and removing each pick shuffles the Spanish column.
-            while (list1.Count > 0)
+            // Drawing randomly from unshuffledSpa and removing each pick shuffles the Spanish
+            // column.
+            while (unshuffledSpa.Count > 0)
             {
-                index2 = random.Next(list1.Count);
-                commonListSpa.Add(list1[index2]);
-                list1.RemoveAt(index2);
+                wordIndex = random.Next(unshuffledSpa.Count);
+                commonListSpa.Add(unshuffledSpa[wordIndex]);
+                unshuffledSpa.RemoveAt(wordIndex);
             }
 
             timer.Reset(timeLimit);

@@ -174,8 +174,8 @@ namespace Spanish
             foreach (Button b in buttonList)
                 b.isCorrect = false;
 
-            List<WordEntry> knowList = new List<WordEntry>();
-            List<WordEntry> allList = new List<WordEntry>();
+            List<WordEntry> unknownList = new List<WordEntry>();
+            List<WordEntry> knownList = new List<WordEntry>();
 
             SubCat subCatInDB = ManagerOfList.GetSubCat(subCat.Category, subCat.Title);
 
@@ -188,13 +188,13 @@ namespace Spanish
                 foreach (WordData w in tempList)
                 {
                     
-                    // knowList holds words that are not yet known. Questions and wrong answers
+                    // unknownList holds words that are not yet known. Questions and wrong answers
                     // come from it first so players practise those words. Known words fill in as
                     // distractors after that.
                     if (!w.isKnown)
-                        knowList.Add(new WordEntry(w.word.Spanish, w.word.English, w.word.category, w.word.subCategory));
+                        unknownList.Add(new WordEntry(w.word.Spanish, w.word.English, w.word.category, w.word.subCategory));
                     else
-                        allList.Add(new WordEntry(w.word.Spanish, w.word.English, w.word.category, w.word.subCategory));
+                        knownList.Add(new WordEntry(w.word.Spanish, w.word.English, w.word.category, w.word.subCategory));
                 }
             }
 
@@ -207,11 +207,11 @@ namespace Spanish
                 
                 do
                 {
-                    if (knowList.Count != 0)
+                    if (unknownList.Count != 0)
                     {
-                        int r = random.Next(knowList.Count);
-                        question = new WordEntry(knowList[r].Spanish, knowList[r].English, knowList[r].category, knowList[r].subCategory);
-                        knowList.RemoveAt(r);
+                        int r = random.Next(unknownList.Count);
+                        question = new WordEntry(unknownList[r].Spanish, unknownList[r].English, unknownList[r].category, unknownList[r].subCategory);
+                        unknownList.RemoveAt(r);
                     }
                     else
                     {
@@ -239,21 +239,21 @@ namespace Spanish
                 {
 
                     flag = true;
-                    if (knowList.Count != 0)
+                    if (unknownList.Count != 0)
                     {
                         do
                         {
-                            // If knowList runs dry mid-draw, i-- makes the same slot try again;
-                            // because knowList is now empty, it falls through to allList or the
-                            // database.
-                            if (knowList.Count == 0)
+                            // If unknownList runs dry mid-draw, i-- makes the same slot try
+                            // again; because unknownList is now empty, it falls through to
+                            // knownList or the database.
+                            if (unknownList.Count == 0)
                             {
                                 flag = false;
                                 break;
                             }
-                            int r = random.Next(knowList.Count);
-                            answers[i] = new WordEntry(knowList[r]);
-                            knowList.RemoveAt(r);
+                            int r = random.Next(unknownList.Count);
+                            answers[i] = new WordEntry(unknownList[r]);
+                            unknownList.RemoveAt(r);
                         } while (answers[i].IsIn(usedList));
                         if (flag)
                             usedList.Add(new WordEntry(answers[i]));
@@ -262,19 +262,19 @@ namespace Spanish
                     }
                     else
                     {
-                        if (allList.Count != 0)
+                        if (knownList.Count != 0)
                         {
                             
                             do
                             {
-                                if (allList.Count == 0)
+                                if (knownList.Count == 0)
                                 {
                                     flag = false;
                                     break;
                                 }
-                                int r = random.Next(allList.Count);
-                                answers[i] = new WordEntry(allList[r]);
-                                allList.RemoveAt(r);
+                                int r = random.Next(knownList.Count);
+                                answers[i] = new WordEntry(knownList[r]);
+                                knownList.RemoveAt(r);
                             } while (answers[i].IsIn(usedList));
 
                             if (flag)

@@ -142,10 +142,10 @@ namespace Spanish
             else
             {
                 // Alpha 120 of 255 keeps the join prompt faint.
-                byte farbe = 120;
-                batch.Draw(buttonAsmall, pos + new Vector2(95, 40), new Rectangle(0, 0, buttonAsmall.Width, buttonAsmall.Height), new Color((byte)255, (byte)255, (byte)255, farbe), 0, Vector2.Zero, .6f, SpriteEffects.None, 0);
+                byte alpha = 120;
+                batch.Draw(buttonAsmall, pos + new Vector2(95, 40), new Rectangle(0, 0, buttonAsmall.Width, buttonAsmall.Height), new Color((byte)255, (byte)255, (byte)255, alpha), 0, Vector2.Zero, .6f, SpriteEffects.None, 0);
                 // The gap in the text leaves room for the A button icon drawn at (95, 40).
-                batch.DrawString(font, "press      to join", pos + new Vector2(5, 40), new Color((byte)186, (byte)85, (byte)211, farbe));
+                batch.DrawString(font, "press      to join", pos + new Vector2(5, 40), new Color((byte)186, (byte)85, (byte)211, alpha));
             }
         }
 

@@ -139,16 +139,15 @@ namespace Spanish
         }
 
         /// <summary>
-        /// b marks a correct slap; a correct hand settles at the centre point afterward instead of
-        /// being thrown.
+        /// A correct hand settles at the centre point after the slap instead of being thrown.
         /// </summary>
-        public void Slap(bool b)
+        public void Slap(bool correct)
         {
-            isCorrect = b;
+            isCorrect = correct;
 
             isSlapping = true;
 
-            if (b)
+            if (correct)
                 targetPos = endPos[0];
 
             Game1.soundBank.PlayCue("slap");
