@@ -198,7 +198,6 @@ namespace Spanish
         public int CheckForHit(Vector2 aim)
         {
             Game1.soundBank.PlayCue("gun1");
-            List<Balloon> monkeysWhoAreDead = new List<Balloon>();
             int score = 0;
 
             foreach (Balloon b in balloonList)
@@ -207,8 +206,6 @@ namespace Spanish
                 { continue; }
 
                 float allowance = 15; //a little fat on the middle to help detection so you don't feel like you need perfect aim
-
-                float dist = ((aim) - b.pos).Length();
 
                 if (aim.X < b.pos.X + allowance) { continue; }
                 if (aim.X > b.pos.X + b.balloonTop.Width - allowance) { continue; }

@@ -292,8 +292,8 @@ namespace Spanish
             // Clamps rather than wraps between All and Balloon, the lowest and highest GameType
             // values; the values in between are contiguous.
             gameType = (GameType)((int)gameType + i);
-            if ((int)gameType > (int)GameType.Balloon) gameType = GameType.Balloon;
-            if ((int)gameType < (int)GameType.All) gameType = GameType.All;
+            if (gameType > GameType.Balloon) gameType = GameType.Balloon;
+            if (gameType < GameType.All) gameType = GameType.All;
         }
 
         /// <summary>

@@ -23,7 +23,7 @@ namespace Spanish
         List<WordEntry> realList = new List<WordEntry>();
         List<WordEntry> decoyList = new List<WordEntry>();
         Timer t = new Timer();
-        Random random = new System.Random();
+        Random random = new Random();
         int tick = 0;
 
         public EnemyManager()

@@ -652,9 +652,9 @@ namespace Spanish
         private void beginDeviceSelect()
         {
             // Storage device selector
-            if (!Microsoft.Xna.Framework.GamerServices.Guide.IsVisible)
+            if (!Guide.IsVisible)
             {
-                Microsoft.Xna.Framework.GamerServices.Guide.BeginShowStorageDeviceSelector(finishShowDeviceSelector, null);
+                Guide.BeginShowStorageDeviceSelector(finishShowDeviceSelector, null);
             }
             haveShownDeviceSelector = true;
         }

@@ -61,7 +61,7 @@ namespace Spanish
             timeLimit = 15;
 
             //Do not time out if they are playing alone (living dangerously here!)
-            isTimed = (activePlayers.Count > 1 ? true : false);
+            isTimed = (activePlayers.Count > 1);
 
             // In coop mode the Options setting decides whether the game is timed, and the limit
             // becomes 120 instead of 15, shared by the whole team.
@@ -274,7 +274,6 @@ namespace Spanish
             {
                 if (firstLoop)
                 {
-                    List<WordData> tempList = pData[i].GetWordDataList(subCat.Category, subCat.Title);
                     foreach (WordData p in pData[i].GetWordDataList(subCat.Category, subCat.Title))
                     {
                         if (p.isKnown)

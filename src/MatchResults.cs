@@ -77,7 +77,7 @@ namespace Spanish
                 if (p.GamerTag != "")//don't try to draw un used area 
                 {
                     //draw picture for the right player
-                    spriteBatch.Draw(p.Picture, positions[i], new Microsoft.Xna.Framework.Color((byte)255, (byte)255, (byte)255, fadeAlpha));
+                    spriteBatch.Draw(p.Picture, positions[i], new Color((byte)255, (byte)255, (byte)255, fadeAlpha));
                     // Positions 0 to 3 hold players, 4 the title and 5 the group total; both are
                     // drawn again for every player, at the same spot.
                     spriteBatch.DrawString(ScreenManager.FontPescBig, "Match Results", positions[4], new Color((byte)255, (byte)255, (byte)255, fadeAlpha));
@@ -93,8 +93,8 @@ namespace Spanish
             }
             if (canExit)
             {
-                spriteBatch.DrawString(ScreenManager.Font2, instr, new Vector2(200, 600), new Microsoft.Xna.Framework.Color((byte)255, (byte)255, (byte)255, fadeAlpha));
-                spriteBatch.Draw(ScreenManager.buttonAsmall, new Vector2(300, 580), new Microsoft.Xna.Framework.Color((byte)255, (byte)255, (byte)255, fadeAlpha));
+                spriteBatch.DrawString(ScreenManager.Font2, instr, new Vector2(200, 600), new Color((byte)255, (byte)255, (byte)255, fadeAlpha));
+                spriteBatch.Draw(ScreenManager.buttonAsmall, new Vector2(300, 580), new Color((byte)255, (byte)255, (byte)255, fadeAlpha));
             }
 
             //end sprite batch

@@ -221,11 +221,11 @@ namespace Spanish
                             continue;
                         if (planes[i].Pos.X + planes[i].texture.Width < e.pos.X)
                             continue;
-                        if (planes[i].Pos.Y + planes[i].texture.Height - (int)planeBuffer * 2 < e.pos.Y)
+                        if (planes[i].Pos.Y + planes[i].texture.Height - planeBuffer * 2 < e.pos.Y)
                             continue;
                         if (planes[i].Pos.X > e.pos.X + e.GetWidth(ScreenManager.Font2))
                             continue;
-                        if (planes[i].Pos.Y + (int)planeBuffer > e.pos.Y + ScreenManager.Font2.LineSpacing)
+                        if (planes[i].Pos.Y + planeBuffer > e.pos.Y + ScreenManager.Font2.LineSpacing)
                             continue;
                         // Only target words destroy a plane, and decoys pass through. The word is
                         // destroyed too, so it cannot take a second plane.

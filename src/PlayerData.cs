@@ -60,7 +60,7 @@ namespace Spanish
                 // wrong was just incremented, so the denominator is at least 1. For example, 7
                 // right and 2 wrong stays known after one more wrong (7/10), but drops at the next
                 // (7/11).
-                float percent = (float)data.correct / ((float)data.correct + (float)data.wrong);
+                float percent = (float)data.correct / (data.correct + data.wrong);
                 if (percent < KNOWN_THRESHOLD)
                 {
                     data.isKnown = false;
@@ -85,7 +85,7 @@ namespace Spanish
             {
                 // correct was just incremented, so this cannot divide by zero. A brand-new word
                 // answered right once gives 1/1 and becomes known immediately.
-                float percent = (float)data.correct / ((float)data.correct + (float)data.wrong);
+                float percent = (float)data.correct / (data.correct + data.wrong);
                 if (percent >= KNOWN_THRESHOLD)
                 {
                     data.isKnown = true;

@@ -36,10 +36,10 @@ namespace Spanish
         {
             // delta is the elapsed fraction of the timer, capped at 1 so the marker stops once
             // time runs out; for example 3 of 5 seconds gives 0.6.
-            delta = Math.Min((float)timer.timeElapsed / (float)timer.initialTime, 1.0f);
+            delta = Math.Min((float)timer.timeElapsed / timer.initialTime, 1.0f);
             // delta moves the marker along the span from startPos.X to endPos.X, so at delta 1 it
             // sits at endPos.X.
-            markerPos.X = ((delta) * (float)(endPos.X - startPos.X) + (float)startPos.X);
+            markerPos.X = delta * (endPos.X - startPos.X) + startPos.X;
         }
 
         public void Draw(SpriteBatch batch)
@@ -47,7 +47,7 @@ namespace Spanish
            // The bar texture is drawn 20 right of and 50 above the start position.
            batch.Draw(bar, startPos + new Vector2(20,-50), Color.White);
            // The marker is drawn at 0.4 scale with its origin at the top-left corner.
-           batch.Draw(marker, markerPos, new Rectangle(0, 0, marker.Width, marker.Height), new Color(255, 255, 255, 255), 0.0f, Vector2.Zero, 0.4f, SpriteEffects.None, 0); ;
+           batch.Draw(marker, markerPos, new Rectangle(0, 0, marker.Width, marker.Height), Color.White, 0.0f, Vector2.Zero, 0.4f, SpriteEffects.None, 0);
         }
     }
 

@@ -49,7 +49,7 @@ namespace Spanish
 
             batch.Begin();
             // Alpha 120 darkens the screen behind it to about half.
-            batch.Draw(dimmer, new Rectangle(0, 0, 1280, 720), new Microsoft.Xna.Framework.Color((byte)0, (byte)0, (byte)0, (byte)120));
+            batch.Draw(dimmer, new Rectangle(0, 0, 1280, 720), new Color(0, 0, 0, 120));
             Vector2 origin1 = font.MeasureString(clue) / 2;
             // Both lines are centered horizontally on the 1280x720 screen, with the clue 200 and
             // the word 150 pixels above the middle.
