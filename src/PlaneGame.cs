@@ -43,8 +43,7 @@ namespace Spanish
         EnemyManager eManager;
         GamePadState[] gamePadStates;
         /// <summary>
-        /// Update overwrites this once per active player, so it ends up holding the last player's
-        /// keyboard state. HandleInput tests that one state for every plane.
+        /// HandleInput sets this to each active player's keyboard state before testing it.
         /// </summary>
         KeyboardState kState = new KeyboardState();
         ProgressBar progressBar = new ProgressBar();

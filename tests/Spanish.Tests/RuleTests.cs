@@ -8,7 +8,7 @@ using Xunit;
 namespace Spanish.Tests
 {
     /// <summary>
-    /// The rules the jobs rest on: word data, the word list, the secret word, input, ranking,
+    /// The rules the game rests on: word data, the word list, the secret word, input, ranking,
     /// balloon hits and the timer.
     /// </summary>
     public class RuleTests : GameTest
